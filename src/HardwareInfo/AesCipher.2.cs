@@ -5,6 +5,8 @@ using System.Runtime.CompilerServices;
 
 namespace HardwareInfo
 {
+	using StringTable = StringTable.StringTable;
+
 	internal sealed partial class AesCipher
 	{
 		/// <summary>

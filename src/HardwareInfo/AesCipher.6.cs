@@ -22,6 +22,8 @@ using System.Text;
 [assembly: CLSCompliant(true)]
 namespace HardwareInfo
 {
+	using StringTable = StringTable.StringTable;
+
 	internal sealed partial class AesCipher
 	{
 		internal sealed partial class ConfigException : SystemException
@@ -77,21 +79,18 @@ namespace HardwareInfo
 				}
 			}
 
-			public ConfigException()
+			public ConfigException() : base()
 			{
-				AesCipher.ConfigException.InitializeDefault(this);
 				this.detail = StringTable.GetString(4762);
 			}
 
-			public ConfigException(string message)
+			public ConfigException(string message) : base(message)
 			{
-				AesCipher.ConfigException.InitializeWithMessage(this, message);
 				this.detail = message;
 			}
 
-			protected ConfigException(SerializationInfo info, StreamingContext context)
+			protected ConfigException(SerializationInfo info, StreamingContext context) : base(info, context)
 			{
-				AesCipher.ConfigException.InitializeFromSerialization(this, info, context);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
@@ -153,7 +152,6 @@ namespace HardwareInfo
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public VersionAttribute(ulong e)
 			{
-				AesCipher.VersionAttribute.InitializeBase(this);
 			}
 		}
 
@@ -167,6 +165,15 @@ namespace HardwareInfo
 			private string value;
 
 			private string comment;
+
+			[MethodImpl(MethodImplOptions.NoInlining)]
+			public ConfigEntry(string name, string value, AesCipher.EntryKind kind, string comment)
+			{
+				this.name = name;
+				this.value = value;
+				this.kind = kind;
+				this.comment = comment;
+			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			[SpecialName]
@@ -357,14 +364,12 @@ namespace HardwareInfo
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public ConfigReader(string path)
 			{
-				AesCipher.ConfigReader.InitializeBase(this);
 				this.reader = new StreamReader(path);
 			}
 
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			public ConfigReader(TextReader textReader)
 			{
-				AesCipher.ConfigReader.InitializeBase(this);
 				this.reader = textReader;
 			}
 

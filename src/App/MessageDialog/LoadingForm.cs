@@ -18,7 +18,6 @@ namespace App.MessageDialog
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public LoadingForm()
 		{
-			InitializeBase(this);
 			this.InitializeComponent();
 		}
 
