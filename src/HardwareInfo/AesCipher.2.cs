@@ -164,7 +164,7 @@ namespace HardwareInfo
 			cachedTextReady04 = true;
 			try
 			{
-				cachedText04 = (string)GetKeyProviderValue();
+				cachedText04 = (string)ReadManagerProperty();
 			}
 			catch
 			{

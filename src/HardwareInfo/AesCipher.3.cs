@@ -69,7 +69,7 @@ namespace HardwareInfo {
 				try {
 					// A non-empty session value takes precedence. WMI is queried only when it is
 					// empty.
-					string text = (string)GetSessionValue();
+					string text = (string)ReadWmiPathLeaf();
 					if (GetLength(text) == 0) {
 						text = string.Empty;
 						ManagementClass managementClass = new ManagementClass(StringTable.StringTable
@@ -125,7 +125,7 @@ namespace HardwareInfo {
 				try {
 					// Order matters for a stable identifier: host value, separator, then processor
 					// signature.
-					cachedRegistryValue = (string)ConcatThree(GetHostValue(), StringTable.StringTable
+					cachedRegistryValue = (string)ConcatThree(GetBiosSerialNumber(), StringTable.StringTable
 						.GetString(2990), GetProcessorSignature());
 				} catch {
 				}
@@ -144,11 +144,11 @@ namespace HardwareInfo {
 					// The first three parts are the same values GetRegistryValue passes to
 					// ConcatThree, followed by the same separator and the system value.
 					string[] array = new string[5] {
-						(string)GetHostValue(),
+						(string)GetBiosSerialNumber(),
 						StringTable.StringTable.GetString(2990),
 						GetProcessorSignature(),
 						StringTable.StringTable.GetString(2990),
-						(string)GetSystemValue()
+						(string)GetMacAddress()
 					};
 					cachedJoinedIdentifiers = string.Concat(array);
 				} catch {
@@ -166,7 +166,7 @@ namespace HardwareInfo {
 			// There is no try block here. If GetUserValue throws, the flag stays false and the
 			// next call tries again.
 			if (!boardSerialNumberCached) {
-				cachedBoardSerialNumber = (string)GetUserValue();
+				cachedBoardSerialNumber = (string)ReadBoardSerial();
 				boardSerialNumberCached = true;
 			}
 			return cachedBoardSerialNumber;
@@ -222,7 +222,7 @@ namespace HardwareInfo {
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static string GetProcessorSignature() {
 			if (!cachedTextReady13) {
-				cachedProcessorSignature = (string)GetDomainValue();
+				cachedProcessorSignature = (string)GetProcessorId();
 				cachedTextReady13 = true;
 			}
 			return cachedProcessorSignature;
@@ -272,7 +272,7 @@ namespace HardwareInfo {
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static string GetDiskDriveSerial() {
 			if (!cachedTextReady14) {
-				cachedDiskSerialNumber = (string)GetDiskValue();
+				cachedDiskSerialNumber = (string)ReadPrimarySerial();
 				cachedTextReady14 = true;
 			}
 			return cachedDiskSerialNumber;

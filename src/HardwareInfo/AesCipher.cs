@@ -31,7 +31,7 @@ namespace HardwareInfo
 			}
 			if (includeSecond)
 			{
-				byte[] array2 = (byte[])GetHashedValue(GetEncodedBytes(GetUnicodeEncoding(), GetSixthResult()));
+				byte[] array2 = (byte[])GetHashedValue(GetEncodedBytes(GetUnicodeEncoding(), GetJoinedIdentifiers()));
 				result += array2[3].ToString(StringTable.StringTable.GetString(2996));
 				result += array2[11].ToString(StringTable.StringTable.GetString(2996));
 				result += StringTable.StringTable.GetString(2990);
@@ -48,7 +48,7 @@ namespace HardwareInfo
 			}
 			if (includeThird)
 			{
-				byte[] array4 = (byte[])GetHashedValue(GetEncodedBytes(GetUnicodeEncoding(), GetFifthResult()));
+				byte[] array4 = (byte[])GetHashedValue(GetEncodedBytes(GetUnicodeEncoding(), GetDiskDriveSerial()));
 				result += array4[3].ToString(StringTable.StringTable.GetString(2996));
 				result += array4[11].ToString(StringTable.StringTable.GetString(2996));
 				result += StringTable.StringTable.GetString(2990);
@@ -62,7 +62,7 @@ namespace HardwareInfo
 			}
 			if (includeFourth)
 			{
-				byte[] array6 = (byte[])GetHashedValue(GetEncodedBytes(GetUnicodeEncoding(), GetSecondaryValue()));
+				byte[] array6 = (byte[])GetHashedValue(GetEncodedBytes(GetUnicodeEncoding(), GetSystemSerialNumber()));
 				result += array6[3].ToString(StringTable.StringTable.GetString(2996));
 				result += array6[11].ToString(StringTable.StringTable.GetString(2996));
 				result += StringTable.StringTable.GetString(2990);
