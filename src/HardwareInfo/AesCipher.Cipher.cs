@@ -66,14 +66,12 @@ namespace HardwareInfo
 		}
 
 		/// <summary>
-		/// The CollectWmiData record, saved and encrypted with the class's own key.
+		/// The CollectWmiData record, encrypted as a licence record is.
 		/// </summary>
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private static byte[] CollectReportBytes()
 		{
-			MemoryStream memoryStream = new MemoryStream();
-			CollectWmiData().Save(new StreamWriter(memoryStream));
-			return new AesCipher().TransformStream(memoryStream, true);
+			return DigestHelper.EncryptContext(CollectWmiData());
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
