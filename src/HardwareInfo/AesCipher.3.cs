@@ -163,7 +163,7 @@ namespace HardwareInfo {
 
 		[System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private static string GetBoardSerialNumber() {
-			// There is no try block here. If GetUserValue throws, the flag stays false and the
+			// There is no try block here. If ReadBoardSerial throws, the flag stays false and the
 			// next call tries again.
 			if (!boardSerialNumberCached) {
 				cachedBoardSerialNumber = (string)ReadBoardSerial();
