@@ -3,6 +3,7 @@
 // library calls exist. Instances are read, at each query, from the text file named by
 // the WMI_DATA environment variable: "[ClassName]" starts an instance, "Name=Value"
 // lines give its properties (True/False become bool). No variable or file: no instances.
+// As in WMI, an instance has every property: one its lines leave out has the value null.
 
 using System;
 using System.Collections;
@@ -132,7 +133,7 @@ namespace System.Management
 
         public PropertyData this[string propertyName]
         {
-            get { return values.TryGetValue(propertyName, out object value) ? new PropertyData(value) : null; }
+            get { return new PropertyData(values.TryGetValue(propertyName, out object value) ? value : null); }
         }
     }
 

@@ -13,7 +13,7 @@ namespace HIDDevice.Tests
 		public void CollectWmiDataReadsTheFirstInstanceOfEachClass()
 		{
 			Environment.SetEnvironmentVariable("WMI_DATA", Write(
-				"[" + M(1362) + "]\n" + M(2844) + "=Maker\n" + M(2872) + "=\n" + M(2890) + "=Version 2\n" +
+				"[" + M(1362) + "]\n" + M(2844) + "=Maker\n" + M(2890) + "=Version 2\n" +
 				"[" + M(1362) + "]\n" + M(2844) + "=Second\n" +
 				"[" + M(1564) + "]\n" + M(2844) + "=Bios Maker\n"));
 			try
