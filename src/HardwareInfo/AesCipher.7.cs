@@ -181,8 +181,8 @@ namespace HardwareInfo
 				{
 					// The test compares upper-cased folder paths, so a match ignores letter case.
 					// The same separator is appended to both folders, so a folder only matches on
-					// whole path components.
-					if (IndexOfText(ConcatStrings(ToUpperText(GetParentDirectory(ReplaceText(ReplaceText(BaseStr, StringTable.StringTable.Get(32), ""), StringTable.StringTable.Get(92), ""))), StringTable.StringTable.Get(68)), ToUpperText(ConcatStrings(GetParentDirectory(InStr), StringTable.StringTable.Get(68)))) >= 0)
+					// whole path components. InStr's folder must start the base folder.
+					if (IndexOfText(ConcatStrings(ToUpperText(GetParentDirectory(ReplaceText(ReplaceText(BaseStr, StringTable.StringTable.Get(32), ""), StringTable.StringTable.Get(92), ""))), StringTable.StringTable.Get(68)), ToUpperText(ConcatStrings(GetParentDirectory(InStr), StringTable.StringTable.Get(68)))) == 0)
 					{
 						// The cut is by length only and uses the unmodified BaseStr. If InStr's
 						// folder is 4 characters long, BaseStr C:\A\B\g.txt gives \B\g.txt, and

@@ -202,6 +202,7 @@ namespace HIDDevice.Tests
 			string inside = "/data/app" + M(68).ToUpper() + "/g.txt";
 			Assert.Equal(M(68).ToUpper() + "/g.txt", helper.GetRelativePath("/data/app/x.lic", inside));
 			Assert.Equal("/data/app/g.txt", helper.GetRelativePath("/data/app/x.lic", "/data/app/g.txt"));
+			Assert.Equal(inside, helper.GetRelativePath("/app/x.lic", inside));
 			Assert.Equal("/other/g.txt", helper.GetRelativePath("/data/app/x.lic", "/other/g.txt"));
 			Assert.Equal("b", helper.GetRelativePath(null, "b"));
 
